@@ -77,15 +77,31 @@ public class FrontMain : MonoBehaviour
         // The result root is scaled by -1 on every axis, and every glyph placed under it inherits
         // that flip on top of its own -180 degree turn.
         resultGO.transform.localScale = new Vector3(-1, -1, -1);
+
+        var trackables = Object.FindObjectsOfType<CardTrackableEventHandler>();
+        foreach (var t in trackables)
+        {
+            t.TrackingFound += CardTracked;
+            t.TrackingLost += CardLost;
+        }
         StartCoroutine(ValidityRoutine());
     }
 
+    // A touch while the question panel is shown requests the answer on the next check.
     private void Update()
     {
+        if (Input.touchCount > 0 && questionPanel.activeSelf)
+            showAnswer = true;
     }
 
     private void OnDestroy()
     {
+        var trackables = Object.FindObjectsOfType<CardTrackableEventHandler>();
+        foreach (var t in trackables)
+        {
+            t.TrackingFound -= CardTracked;
+            t.TrackingLost -= CardLost;
+        }
     }
 
     private void CheckValidity()

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using Syvalia.Systems;
 using System;
 
 /// <summary>
@@ -71,11 +70,59 @@ public class Main : MonoBehaviour
             // A negative scale on every axis mirrors the built answer for the front camera image.
             onCamera_Result.transform.localScale = new Vector3(-1, -1, -1);
         }
+
+        foreach (CardTrackableEventHandler card in FindObjectsOfType<CardTrackableEventHandler>())
+        {
+            card.TrackingFound += CardTracked;
+            card.TrackingLost += CardLost;
+        }
         StartCoroutine(ValidityRoutine());
+    }
+
+    private void OnDestroy()
+    {
+        foreach (CardTrackableEventHandler card in FindObjectsOfType<CardTrackableEventHandler>())
+        {
+            card.TrackingFound -= CardTracked;
+            card.TrackingLost -= CardLost;
+        }
     }
 
     private void Update()
     {
+        // A touch while the answer panel is shown requests the answer on the next check.
+        if (Input.touchCount > 0 && m_AnswerPanel.activeSelf)
+        {
+            m_showAnswer = true;
+        }
+    }
+
+    /// <summary>
+    /// Numbers (below 100) are operands; 100 (plus) and 200 (minus) are operators.
+    /// </summary>
+    private void CardTracked(int id, GameObject card)
+    {
+        if (id < 100)
+        {
+            AssignOperand(id, card);
+        }
+        else if (id == 100 || id == 200)
+        {
+            AssignOperator(id, card);
+        }
+    }
+
+    private void CardLost(int id, GameObject card)
+    {
+        if (id < 100)
+        {
+            RemoveOperand(id);
+        }
+        else if (id == 100 || id == 200)
+        {
+            RemoveOperator(id);
+        }
+        ResetResult();
     }
 
     private void CheckValidity()
