@@ -61,6 +61,28 @@ public class BackCameraTests
     }
 }
 
+public class ModelTests
+{
+    [Fact]
+    public void NumberModelsFaceUpOrTowardsTheCameraAndAnimate()
+    {
+        var game = new Session();
+        game.Do("click Play", "wait 0.3");
+        var back = Get("7");
+        Assert.Equal(1, (back.rotation * Vector3.forward).y, 3);
+        Assert.Equal(1, (back.rotation * Vector3.up).z, 3);
+        Assert.True(back.GetComponent<Animator>().enabled);
+
+        game.Do("click changeCameraBtn", "wait 0.3");
+        var front = Get("7");
+        Assert.Equal(-1, (front.rotation * Vector3.up).y, 3);
+        var animator = front.GetComponent<Animator>();
+        Assert.True(animator.enabled);
+        front.gameObject.SetActive(false);
+        Assert.False(animator.enabled);
+    }
+}
+
 public class FrontCameraTests
 {
     static Session InFront()

@@ -24,6 +24,8 @@ public class MenuTests
         Assert.Equal("[audio] GAMECLICK\n", game.Do("click Credits"));
         Assert.Contains("landscapeOthers\n  Back\n  CreditsPanel\nparentalGate", game.Screen());
         Assert.Equal("[audio] GAMECLICK\n", game.Do("click Back"));
+        Assert.Equal("nothing active is named Back\n", game.Do("click Back"));
+        Assert.StartsWith("commands: ", game.Do("wait soon"));
         game.Do("click Terms");
         Assert.Contains("landscapeOthers\n  Back\n  TermsPanel\n    TermsText: Terms of use.", game.Screen());
         game.Do("click Back");

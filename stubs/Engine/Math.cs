@@ -75,11 +75,11 @@ namespace UnityEngine
         {
             get
             {
-                float m12 = 2 * (y * z - w * x);
-                float ex = MathF.Asin(Math.Clamp(-m12, -1, 1));
-                if (MathF.Abs(m12) > 0.99999f)
+                float m10 = 2 * (x * y + w * z), m11 = 1 - 2 * (x * x + z * z), cos = MathF.Sqrt(m10 * m10 + m11 * m11);
+                float ex = MathF.Atan2(-2 * (y * z - w * x), cos);
+                if (cos < 1e-4f)
                     return Wrap(ex, MathF.Atan2(-2 * (x * z - w * y), 1 - 2 * (y * y + z * z)), 0);
-                return Wrap(ex, MathF.Atan2(2 * (x * z + w * y), 1 - 2 * (x * x + y * y)), MathF.Atan2(2 * (x * y + w * z), 1 - 2 * (x * x + z * z)));
+                return Wrap(ex, MathF.Atan2(2 * (x * z + w * y), 1 - 2 * (x * x + y * y)), MathF.Atan2(m10, m11));
             }
         }
 
