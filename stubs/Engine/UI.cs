@@ -83,8 +83,6 @@ namespace UnityEngine.EventSystems
 
         public void OnPointerDown(BaseEventData eventData) => Execute(EventTriggerType.PointerDown, eventData);
 
-        public void OnPointerUp(BaseEventData eventData) => Execute(EventTriggerType.PointerUp, eventData);
-
         public void OnPointerClick(BaseEventData eventData) => Execute(EventTriggerType.PointerClick, eventData);
 
         void Execute(EventTriggerType id, BaseEventData eventData)
