@@ -16,12 +16,11 @@ public class OrientationManager : MonoBehaviour
     { 
         get 
         {
-            // Before Awake has run, this returns the component from the Resources prefab asset,
-            // not a scene instance.
+            // Before any Awake has run, an instance of the Resources prefab is made and kept.
             if (_instance == null)
             {
                 GameObject obj = Resources.Load(resourceLocation) as GameObject;
-                return obj.GetComponent<OrientationManager>();
+                _instance = Instantiate(obj).GetComponent<OrientationManager>();
             }
             return _instance;
         }
@@ -85,8 +84,9 @@ public class OrientationManager : MonoBehaviour
 
     void FixedUpdate()
     {
-        // Polled on the physics step; a change fires once and then updates the stored value.
-        if (curOrientation != Screen.orientation)
+        // Polled on the physics step; a change fires once and then updates the stored value. An
+        // Unknown reading keeps the current orientation.
+        if (Screen.orientation != ScreenOrientation.Unknown && curOrientation != Screen.orientation)
         {
             prevOrientation = curOrientation;
             curOrientation = Screen.orientation;

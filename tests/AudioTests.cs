@@ -34,6 +34,15 @@ public class AudioManagerTests
     }
 
     [Fact]
+    public void ALoopingChannelPlaysOnlyItsNewestClip()
+    {
+        AudioManager.Play(AudioClip_Enum.PAULABGM);
+        AudioManager.Play(AudioClip.Create("second", 44100, 1, 44100, false), AudioChannel_Enum.BGM);
+        AudioManager.Play(AudioClip.Create("third", 44100, 1, 44100, false), AudioChannel_Enum.BGM);
+        Assert.Equal("third", Sources().Single(s => s.isPlaying).clip.name);
+    }
+
+    [Fact]
     public void AFadeRaisesTheSourceToTheChannelVolume()
     {
         AudioManager.SetChannelVolume(AudioChannel_Enum.SFX, 0.8f);

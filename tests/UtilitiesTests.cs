@@ -68,6 +68,8 @@ public class UtilitiesTests
         long ticks = 3725000 * TimeSpan.TicksPerMillisecond;
         Assert.Equal("01:02:05", Utilities.TickTimeToString(ticks));
         Assert.Equal("01h 02m 05s", Utilities.TickTimeToString(ticks, true));
+        Assert.Equal("01:00:05", Utilities.TickTimeToString(3605000 * TimeSpan.TicksPerMillisecond));
+        Assert.Equal("02:00", Utilities.TickTimeToString(120000 * TimeSpan.TicksPerMillisecond));
         Assert.Equal("", Utilities.TickTimeToString(0));
         Assert.Equal("1,234,567", Utilities.FormatCoins(1234567));
         Assert.Equal("0", Utilities.FormatCoins(0));

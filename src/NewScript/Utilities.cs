@@ -121,8 +121,8 @@ namespace NewScript
         {
             long ms = _tick / TimeSpan.TicksPerMillisecond;
             // Example: 3,725,000 ms gives 1 h, 2 min, 5 s, so "01:02:05", or "01h 02m 05s" with
-            // _hasString. Each part is written only when above zero, so a zero tick returns an
-            // empty string.
+            // _hasString. Each part is written only when above zero, or without _hasString when a
+            // larger part was written, so a zero tick returns an empty string.
             long secs = (int)ms / 1000;
             long hours = (int)(secs / 3600);
             secs -= (int)(secs / 3600) * 3600;
@@ -142,7 +142,7 @@ namespace NewScript
                     timeStr += ":";
                 }
             }
-            if (mins > 0)
+            if (mins > 0 || (!_hasString && timeStr.Length > 0))
             {
                 timeStr += mins.ToString("00");
                 if (_hasString)
@@ -155,7 +155,7 @@ namespace NewScript
                 }
 
             }
-            if (secs_left > 0)
+            if (secs_left > 0 || (!_hasString && timeStr.Length > 0))
             {
                 timeStr += secs_left.ToString("00");
                 if (_hasString)

@@ -180,7 +180,7 @@ namespace Syvalia.AudioManager
 
             // Crossfade: the new source fades in while the previous active source fades out, and
             // only becomes activeSource once the fade-out completes. Looping channels skip the
-            // fade.
+            // fade; without one the previous active source stops at once.
             if (fadeTime > 0 && !isLooping)
             {
                 LeanTween.value(AudioManager.Instance.gameObject, (float value) =>
@@ -198,6 +198,8 @@ namespace Syvalia.AudioManager
             }
             else
             {
+                if (activeSource != null && activeSource != src)
+                    activeSource.Stop();
                 activeSource = src;
             }
 
