@@ -138,10 +138,10 @@ public class FrontMain : MonoBehaviour
         // side gets at most one key.
         foreach (int key in operands.Keys)
         {
-            Transform temp = operands[key].transform;
-            if (temp.position.x < operatorPos)
+            Transform card = operands[key].transform;
+            if (card.position.x < operatorPos)
                 leftKey = key;
-            else if (temp.position.x > operatorPos)
+            else if (card.position.x > operatorPos)
                 rightKey = key;
         }
 
@@ -180,77 +180,77 @@ public class FrontMain : MonoBehaviour
         else
             result = left + right;
 
-        // remainder holds the tens digit and quotient the ones digit. For 7 + 5 = 12 that gives 1
-        // and 2. For 3 - 8 = -5 it gives 0 and 5, with the negative prefab placed in front.
-        int remainder = Mathf.Abs(result) / 10;
-        int quotient = Mathf.Abs(result) % 10;
+        // The tens and ones digits: for 7 + 5 = 12 that gives 1 and 2. For 3 - 8 = -5 it gives 0
+        // and 5, with the negative prefab placed in front.
+        int tens = Mathf.Abs(result) / 10;
+        int ones = Mathf.Abs(result) % 10;
         float translateVal = 0.0f;
 
         Vector3 scaleVal = new Vector3(50, 50, 50);
         Quaternion rotVal = Quaternion.Euler(0, -180, 0);
 
         Transform parent = resultGO.transform;
-        GameObject temp1 = Instantiate(Resources.Load("Prefab/" + left), parent) as GameObject;
-        temp1.transform.localPosition = Vector3.zero;
-        temp1.transform.localRotation = rotVal;
-        temp1.transform.localScale = scaleVal;
+        GameObject goLeft = Instantiate(Resources.Load("Prefab/" + left), parent) as GameObject;
+        goLeft.transform.localPosition = Vector3.zero;
+        goLeft.transform.localRotation = rotVal;
+        goLeft.transform.localScale = scaleVal;
         // Each fixed glyph advances 0.85 along local x, so the equals sits at 2.55 and the answer
         // starts at 3.4. The minus sign advances 0.7. A tens digit advances 0.5 for a 1 and 0.65
         // otherwise, plus 0.2 more before a ones 4.
         translateVal += 0.85f;
 
-        GameObject temp2 = Instantiate(Resources.Load("Prefab/" + (operatorSign == 200 ? "minus" : "plus")), parent) as GameObject;
-        temp2.transform.localPosition = new Vector3(translateVal, 0, 0);
-        temp2.transform.localRotation = rotVal;
-        temp2.transform.localScale = scaleVal;
+        GameObject goSign = Instantiate(Resources.Load("Prefab/" + (operatorSign == 200 ? "minus" : "plus")), parent) as GameObject;
+        goSign.transform.localPosition = new Vector3(translateVal, 0, 0);
+        goSign.transform.localRotation = rotVal;
+        goSign.transform.localScale = scaleVal;
         translateVal += 0.85f;
 
-        GameObject temp3 = Instantiate(Resources.Load("Prefab/" + right), parent) as GameObject;
-        temp3.transform.localPosition = new Vector3(translateVal, 0, 0);
-        temp3.transform.localRotation = rotVal;
-        temp3.transform.localScale = scaleVal;
+        GameObject goRight = Instantiate(Resources.Load("Prefab/" + right), parent) as GameObject;
+        goRight.transform.localPosition = new Vector3(translateVal, 0, 0);
+        goRight.transform.localRotation = rotVal;
+        goRight.transform.localScale = scaleVal;
         translateVal += 0.85f;
 
-        GameObject temp4 = Instantiate(Resources.Load("Prefab/equal"), parent) as GameObject;
-        temp4.transform.localPosition = new Vector3(translateVal, 0, 0);
-        temp4.transform.localRotation = rotVal;
-        temp4.transform.localScale = scaleVal;
+        GameObject goEqual = Instantiate(Resources.Load("Prefab/equal"), parent) as GameObject;
+        goEqual.transform.localPosition = new Vector3(translateVal, 0, 0);
+        goEqual.transform.localRotation = rotVal;
+        goEqual.transform.localScale = scaleVal;
         translateVal += 0.85f;
 
         // Mathf.Sign returns 1 for zero, so a zero result gets no minus sign.
         if (Mathf.Sign(result) < 0)
         {
-            GameObject temp5 = Instantiate(Resources.Load("Prefab/negative"), parent) as GameObject;
-            temp5.transform.localPosition = new Vector3(translateVal, 0, 0);
-            temp5.transform.localRotation = rotVal;
-            temp5.transform.localScale = new Vector3(35, 50, -50);
+            GameObject goMinus = Instantiate(Resources.Load("Prefab/negative"), parent) as GameObject;
+            goMinus.transform.localPosition = new Vector3(translateVal, 0, 0);
+            goMinus.transform.localRotation = rotVal;
+            goMinus.transform.localScale = new Vector3(35, 50, -50);
             translateVal += 0.7f;
         }
 
-        if (remainder > 0)
+        if (tens > 0)
         {
-            GameObject temp6 = Instantiate(Resources.Load("Prefab/" + remainder), parent) as GameObject;
-            temp6.transform.localPosition = new Vector3(translateVal, 0, 0);
-            temp6.transform.localScale = scaleVal;
-            temp6.transform.localRotation = rotVal;
+            GameObject goTens = Instantiate(Resources.Load("Prefab/" + tens), parent) as GameObject;
+            goTens.transform.localPosition = new Vector3(translateVal, 0, 0);
+            goTens.transform.localScale = scaleVal;
+            goTens.transform.localRotation = rotVal;
 
-            if (remainder == 1)
+            if (tens == 1)
                 translateVal += 0.5f;
             else
                 translateVal += 0.65f;
 
-            if (quotient == 4)
+            if (ones == 4)
                 translateVal += 0.2f;
         }
 
-        GameObject temp7 = (GameObject)Instantiate(Resources.Load("Prefab/" + quotient), parent);
-        temp7.transform.localPosition = new Vector3(translateVal, 0, 0);
-        temp7.transform.localScale = scaleVal;
-        temp7.transform.localRotation = rotVal;
+        GameObject goOnes = (GameObject)Instantiate(Resources.Load("Prefab/" + ones), parent);
+        goOnes.transform.localPosition = new Vector3(translateVal, 0, 0);
+        goOnes.transform.localScale = scaleVal;
+        goOnes.transform.localRotation = rotVal;
 
         // Shifts the row along its own x by half the last digit's world x; reset restores the
         // saved position.
-        parent.Translate(temp7.transform.position.x / 2, 0, 0);
+        parent.Translate(goOnes.transform.position.x / 2, 0, 0);
         parent.gameObject.SetActive(true);
         resetBtn.transform.parent.gameObject.SetActive(true);
         questionPanel.SetActive(false);
