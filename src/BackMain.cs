@@ -350,7 +350,7 @@ public class BackMain : MonoBehaviour
         // first check if we are dealing with negative value
         if (Mathf.Sign(showValue) < 0)
         {
-            var goMinus = Instantiate(Resources.Load("Prefab/negative"), parent) as GameObject;
+            var goMinus = Instantiate(Resources.Load(Config.PREFAB_PATH + "negative"), parent) as GameObject;
             goMinus.transform.localPosition = new Vector3(startPosition, 0, 0);
             goMinus.transform.localEulerAngles = rot;
             goMinus.transform.localScale = new Vector3(35, 50, 50);
@@ -361,7 +361,7 @@ public class BackMain : MonoBehaviour
         // check first value
         if (first > 0)
         {
-            var go1 = Instantiate(Resources.Load("Prefab/" + first.ToString()), parent) as GameObject;
+            var go1 = Instantiate(Resources.Load(Config.PREFAB_PATH + first.ToString()), parent) as GameObject;
             go1.transform.localPosition = new Vector3(startPosition, 0, 0);
             go1.transform.localScale = scale;
             go1.transform.localEulerAngles = rot;
@@ -375,7 +375,7 @@ public class BackMain : MonoBehaviour
         }
 
         // set second value
-        var go2 = Instantiate(Resources.Load("Prefab/" + second.ToString()), parent) as GameObject;
+        var go2 = Instantiate(Resources.Load(Config.PREFAB_PATH + second.ToString()), parent) as GameObject;
         if (second == 4)
         {
             startPosition -= 0.2f;
@@ -460,7 +460,7 @@ public class BackMain : MonoBehaviour
 
     IEnumerator ValidityRoutine()
     {
-        var waitTime = new WaitForSeconds(0.5f);
+        var waitTime = new WaitForSeconds(Config.CHECK_TIME);
         while (true)
         {
             yield return waitTime;

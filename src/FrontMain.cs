@@ -190,7 +190,7 @@ public class FrontMain : MonoBehaviour
         Quaternion rotVal = Quaternion.Euler(0, -180, 0);
 
         Transform parent = resultGO.transform;
-        GameObject goLeft = Instantiate(Resources.Load("Prefab/" + left), parent) as GameObject;
+        GameObject goLeft = Instantiate(Resources.Load(Config.PREFAB_PATH + left), parent) as GameObject;
         goLeft.transform.localPosition = Vector3.zero;
         goLeft.transform.localRotation = rotVal;
         goLeft.transform.localScale = scaleVal;
@@ -199,19 +199,19 @@ public class FrontMain : MonoBehaviour
         // otherwise, plus 0.2 more before a ones 4.
         translateVal += 0.85f;
 
-        GameObject goSign = Instantiate(Resources.Load("Prefab/" + (operatorSign == 200 ? "minus" : "plus")), parent) as GameObject;
+        GameObject goSign = Instantiate(Resources.Load(Config.PREFAB_PATH + (operatorSign == 200 ? "minus" : "plus")), parent) as GameObject;
         goSign.transform.localPosition = new Vector3(translateVal, 0, 0);
         goSign.transform.localRotation = rotVal;
         goSign.transform.localScale = scaleVal;
         translateVal += 0.85f;
 
-        GameObject goRight = Instantiate(Resources.Load("Prefab/" + right), parent) as GameObject;
+        GameObject goRight = Instantiate(Resources.Load(Config.PREFAB_PATH + right), parent) as GameObject;
         goRight.transform.localPosition = new Vector3(translateVal, 0, 0);
         goRight.transform.localRotation = rotVal;
         goRight.transform.localScale = scaleVal;
         translateVal += 0.85f;
 
-        GameObject goEqual = Instantiate(Resources.Load("Prefab/equal"), parent) as GameObject;
+        GameObject goEqual = Instantiate(Resources.Load(Config.PREFAB_PATH + "equal"), parent) as GameObject;
         goEqual.transform.localPosition = new Vector3(translateVal, 0, 0);
         goEqual.transform.localRotation = rotVal;
         goEqual.transform.localScale = scaleVal;
@@ -220,7 +220,7 @@ public class FrontMain : MonoBehaviour
         // Mathf.Sign returns 1 for zero, so a zero result gets no minus sign.
         if (Mathf.Sign(result) < 0)
         {
-            GameObject goMinus = Instantiate(Resources.Load("Prefab/negative"), parent) as GameObject;
+            GameObject goMinus = Instantiate(Resources.Load(Config.PREFAB_PATH + "negative"), parent) as GameObject;
             goMinus.transform.localPosition = new Vector3(translateVal, 0, 0);
             goMinus.transform.localRotation = rotVal;
             goMinus.transform.localScale = new Vector3(35, 50, -50);
@@ -229,7 +229,7 @@ public class FrontMain : MonoBehaviour
 
         if (tens > 0)
         {
-            GameObject goTens = Instantiate(Resources.Load("Prefab/" + tens), parent) as GameObject;
+            GameObject goTens = Instantiate(Resources.Load(Config.PREFAB_PATH + tens), parent) as GameObject;
             goTens.transform.localPosition = new Vector3(translateVal, 0, 0);
             goTens.transform.localScale = scaleVal;
             goTens.transform.localRotation = rotVal;
@@ -243,7 +243,7 @@ public class FrontMain : MonoBehaviour
                 translateVal += 0.2f;
         }
 
-        GameObject goOnes = (GameObject)Instantiate(Resources.Load("Prefab/" + ones), parent);
+        GameObject goOnes = (GameObject)Instantiate(Resources.Load(Config.PREFAB_PATH + ones), parent);
         goOnes.transform.localPosition = new Vector3(translateVal, 0, 0);
         goOnes.transform.localScale = scaleVal;
         goOnes.transform.localRotation = rotVal;
@@ -329,7 +329,7 @@ public class FrontMain : MonoBehaviour
     /// </summary>
     IEnumerator ValidityRoutine()
     {
-        WaitForSeconds waitTime = new WaitForSeconds(0.5f);
+        WaitForSeconds waitTime = new WaitForSeconds(Config.CHECK_TIME);
 
         while(true)
         {

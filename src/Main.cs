@@ -285,7 +285,7 @@ public class Main : MonoBehaviour
             rightNum.transform.localScale = frontRot;
             xPos += 0.85f;
 
-            GameObject equal = Instantiate(Resources.Load("Prefab/equal"), holder) as GameObject;
+            GameObject equal = Instantiate(Resources.Load(PREFAB_PATH + "equal"), holder) as GameObject;
             equal.transform.localPosition = new Vector3(xPos, 0, 0);
             equal.transform.localRotation = rotation;
             equal.transform.localScale = frontRot;
@@ -294,7 +294,7 @@ public class Main : MonoBehaviour
 
         if (Mathf.Sign(res) < 0)
         {
-            GameObject negative = Instantiate(Resources.Load("Prefab/negative"), holder) as GameObject;
+            GameObject negative = Instantiate(Resources.Load(PREFAB_PATH + "negative"), holder) as GameObject;
             negative.transform.localPosition = new Vector3(xPos, 0, m_IsBack ? -0.5f : 0);
             if (m_IsBack)
             {
