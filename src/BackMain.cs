@@ -35,7 +35,7 @@ public class BackMain : MonoBehaviour
     private GameObject operatorObj;
     private Dictionary<int, GameObject> operands;
     private Vector3 landscapeScale;
-    private Vector3 portriatScale;
+    private Vector3 portraitScale;
     #endregion
 
     void Awake()
@@ -43,7 +43,7 @@ public class BackMain : MonoBehaviour
         // Negative scale flips the number models on the front camera; both orientations currently
         // use the same value.
         landscapeScale = new Vector3(-50f, -50f, -50f);
-        portriatScale = new Vector3(-50f, -50f, -50f);
+        portraitScale = new Vector3(-50f, -50f, -50f);
 
         operands = new Dictionary<int, GameObject>();
         operatorSign = 0;
@@ -74,7 +74,7 @@ public class BackMain : MonoBehaviour
             {
                 foreach (var go in numberModelObj)
                 {
-                    go.transform.localScale = portriatScale;
+                    go.transform.localScale = portraitScale;
                 }
             }
         }
@@ -191,7 +191,7 @@ public class BackMain : MonoBehaviour
             {
                 foreach (var go in numberModelObj)
                 {
-                    go.transform.localScale = portriatScale;
+                    go.transform.localScale = portraitScale;
                 }
             }
         }
@@ -344,7 +344,6 @@ public class BackMain : MonoBehaviour
 
         Vector3 rot = new Vector3(0, 0, 0);
         Vector3 scale = new Vector3(50, 50, 50);
-        var q = Quaternion.Euler(0, 0, 0);
         var parent = resultGO.transform;
 
         // first check if we are dealing with negative value
