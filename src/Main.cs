@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 using System;
 
 /// <summary>
-/// Checks card layout on a timer and builds the spoken-out answer from number prefabs; a scene runs
+/// Checks card layout on a timer and builds the answer from number prefabs; a scene runs
 /// in either back-camera or front-camera mode depending on m_IsBack.
 /// </summary>
 public class Main : MonoBehaviour
@@ -245,19 +245,19 @@ public class Main : MonoBehaviour
 
         float xPos = m_IsBack ? 0.05f : 0;
         Vector3 backRot = Vector3.zero;
-        Vector3 frontRot = Vector3.zero;
+        Vector3 scale = Vector3.zero;
         Quaternion rotation = Quaternion.Euler(0, -180, 0);
 
         Transform holder = m_IsBack ? m_Result.transform : onCamera_Result.transform;
 
         if (m_IsBack)
         {
-            frontRot = new Vector3(50, 50, 50);
+            scale = new Vector3(50, 50, 50);
             backRot = new Vector3(-90, 180, 0);
         }
         else
         {
-            frontRot = new Vector3(50, 50, 50);
+            scale = new Vector3(50, 50, 50);
             numberModels.ForEach((obj) => obj.SetActive(false));
         }
 
@@ -270,25 +270,25 @@ public class Main : MonoBehaviour
             GameObject leftNum = Instantiate(Resources.Load(PREFAB_PATH + left.ToString()), holder) as GameObject;
             leftNum.transform.localPosition = Vector3.zero;
             leftNum.transform.localRotation = rotation;
-            leftNum.transform.localScale = frontRot;
+            leftNum.transform.localScale = scale;
             xPos += 0.85f;
 
             GameObject opSign = Instantiate(Resources.Load(PREFAB_PATH + (m_Operator == 200 ? "minus" : "plus")), holder) as GameObject;
             opSign.transform.localPosition = new Vector3(xPos, 0, 0);
             opSign.transform.localRotation = rotation;
-            opSign.transform.localScale = frontRot;
+            opSign.transform.localScale = scale;
             xPos += 0.85f;
 
             GameObject rightNum = Instantiate(Resources.Load(PREFAB_PATH + right.ToString()), holder) as GameObject;
             rightNum.transform.localPosition = new Vector3(xPos, 0, 0);
             rightNum.transform.localRotation = rotation;
-            rightNum.transform.localScale = frontRot;
+            rightNum.transform.localScale = scale;
             xPos += 0.85f;
 
             GameObject equal = Instantiate(Resources.Load(PREFAB_PATH + "equal"), holder) as GameObject;
             equal.transform.localPosition = new Vector3(xPos, 0, 0);
             equal.transform.localRotation = rotation;
-            equal.transform.localScale = frontRot;
+            equal.transform.localScale = scale;
             xPos += 0.85f;
         }
 
@@ -313,7 +313,7 @@ public class Main : MonoBehaviour
         {
             GameObject resultTens = Instantiate(Resources.Load(PREFAB_PATH + tens.ToString()), holder) as GameObject;
             resultTens.transform.localPosition = new Vector3(xPos, 0, m_IsBack ? -0.5f : 0);
-            resultTens.transform.localScale = frontRot;
+            resultTens.transform.localScale = scale;
             if (m_IsBack)
             {
                 resultTens.transform.localEulerAngles = backRot;
@@ -338,7 +338,7 @@ public class Main : MonoBehaviour
 
         GameObject resultOnes = (GameObject)Instantiate(Resources.Load(PREFAB_PATH + ones.ToString()), holder);
         resultOnes.transform.localPosition = new Vector3(xPos, 0, m_IsBack ? -0.5f : 0);
-        resultOnes.transform.localScale = frontRot;
+        resultOnes.transform.localScale = scale;
         if (m_IsBack)
         {
             resultOnes.transform.localEulerAngles = backRot;
