@@ -33,16 +33,16 @@ public class Behaviour : MonoBehaviour
 
     IEnumerator TransformRoutine()
     {
-        var __transform = gameObject.transform;
+        var cachedTransform = gameObject.transform;
 
         while (true)
         {
             // Faces world up, then turns 180 degrees about z, re-applied every 0.25 seconds to
             // counter the tracked card's rotation.
-            __transform.rotation = Quaternion.LookRotation(Vector3.up);
-            Vector3 __temp = __transform.localEulerAngles;
-            __temp.z += 180;
-            __transform.localEulerAngles = __temp;
+            cachedTransform.rotation = Quaternion.LookRotation(Vector3.up);
+            Vector3 angles = cachedTransform.localEulerAngles;
+            angles.z += 180;
+            cachedTransform.localEulerAngles = angles;
 
             yield return new WaitForSeconds(0.25f);
         }

@@ -22,15 +22,15 @@ public class RotateBehaviour : MonoBehaviour
     #region Coroutines
     private IEnumerator TransformRoutine()
     {
-        Transform __transform = this.gameObject.transform;
+        Transform cachedTransform = this.gameObject.transform;
         while (true)
         {
             // Re-applies a world-forward facing flipped 180 degrees about z every 0.15 seconds,
             // overriding any rotation from the parent.
-            __transform.rotation = Quaternion.LookRotation(Vector3.forward);
-            Vector3 __temp = __transform.localEulerAngles;
-            __temp.z += 180;
-            __transform.localEulerAngles = __temp;
+            cachedTransform.rotation = Quaternion.LookRotation(Vector3.forward);
+            Vector3 angles = cachedTransform.localEulerAngles;
+            angles.z += 180;
+            cachedTransform.localEulerAngles = angles;
             yield return new WaitForSeconds(0.15f);
         }
     }
