@@ -38,7 +38,7 @@ public class OrientationManager : MonoBehaviour
         get
         {
             // Both landscape directions count; Unknown and portrait count as not landscape.
-            return (curOrientation == ScreenOrientation.LandscapeLeft || curOrientation == ScreenOrientation.LandscapeLeft || curOrientation == ScreenOrientation.LandscapeRight);
+            return (curOrientation == ScreenOrientation.LandscapeLeft || curOrientation == ScreenOrientation.LandscapeRight);
         }
         private set
         {
