@@ -124,10 +124,10 @@ namespace NewScript
             // _hasString. Each part is written only when above zero, or without _hasString when a
             // larger part was written, so a zero tick returns an empty string.
             long secs = (int)ms / 1000;
-            long hours = (int)(secs / 3600);
-            secs -= (int)(secs / 3600) * 3600;
-            long mins = (int)(secs / 60);
-            long secs_left = (int)(secs % 60);
+            long hours = secs / 3600;
+            secs -= hours * 3600;
+            long mins = secs / 60;
+            long secs_left = secs % 60;
 
             string timeStr = string.Empty;
             if (hours > 0)
