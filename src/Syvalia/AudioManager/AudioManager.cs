@@ -93,10 +93,10 @@ namespace Syvalia.AudioManager
         {
             var ins = Instance;
 
-            SingleAudioClip temp = null;
-            if (ins.clipsDictionary.TryGetValue(clipEnum, out temp))
+            SingleAudioClip singleClip = null;
+            if (ins.clipsDictionary.TryGetValue(clipEnum, out singleClip))
             {
-                Play(temp.clip, temp.channel, fadeTime);
+                Play(singleClip.clip, singleClip.channel, fadeTime);
             }
             else
             {
@@ -109,7 +109,6 @@ namespace Syvalia.AudioManager
         /// </summary>
         public static void Play(AudioClip clip, AudioChannel_Enum c, float fadeTime = 0)
         {
-            var ins = Instance;
             var channel = Instance.getChannel(c);
 
             if (channel != null)
@@ -182,9 +181,7 @@ namespace Syvalia.AudioManager
         /// </summary>
         public AudioSource GetAudioSource()
         {
-            AudioSource source = gameObject.AddComponent<AudioSource>();
-
-            return source;
+            return gameObject.AddComponent<AudioSource>();
         }
         #endregion
     }

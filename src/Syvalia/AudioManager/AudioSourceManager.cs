@@ -245,8 +245,7 @@ namespace Syvalia.AudioManager
             }
 
             // Returns null if both sources are still playing.
-            var src = sources.Find(obj => !obj.isPlaying);
-            return src;
+            return sources.Find(obj => !obj.isPlaying);
         }
         #endregion
     }

@@ -107,7 +107,7 @@ namespace Syvalia.FirebaseAnalytics
             //If not initialised, intialises
             Instance.Init();
 
-            Firebase.Analytics.FirebaseAnalytics.LogEvent(name, param_name, (double)param_value);
+            Firebase.Analytics.FirebaseAnalytics.LogEvent(name, param_name, param_value);
         }
 
         /// <summary>
