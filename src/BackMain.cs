@@ -49,7 +49,7 @@ public class BackMain : MonoBehaviour
         operatorSign = 0;
 
         // Up to four cards are tracked at once: two numbers, an operator and an equals sign.
-        VuforiaUnity.SetHint(VuforiaUnity.VuforiaHint.MAX_SIMULTANEOUS_IMAGE_TARGETS, 4);
+        VuforiaUnity.SetHint(VuforiaUnity.VuforiaHint.HINT_MAX_SIMULTANEOUS_IMAGE_TARGETS, 4);
     }
     // Use this for initialization
     void Start()

@@ -70,7 +70,7 @@ namespace Vuforia
 
     public static class VuforiaUnity
     {
-        public enum VuforiaHint { MAX_SIMULTANEOUS_IMAGE_TARGETS }
+        public enum VuforiaHint { HINT_MAX_SIMULTANEOUS_IMAGE_TARGETS }
 
         public static bool SetHint(VuforiaHint hint, int value)
         {
